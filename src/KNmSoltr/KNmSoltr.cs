@@ -91,13 +91,7 @@ namespace KNmSoltrBD
             catch (TimeoutException te)
             {
                 InicializaServer();
-                ObjReturn3 = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out TmpErrorCount, ref OwnerData);
-                ErrorCount = TmpErrorCount;
-                if (ObjReturn3 == null)
-                {
-                    return DBNull.Value;
-                }
-                return ObjReturn3;
+                throw new COMException(te.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -338,7 +332,7 @@ namespace KNmSoltrBD
                 p_data_out = 0;
                 p_txtError = te.Message;
 
-                return 0;
+                return -1;
             }
             catch (Exception ex)
             {
@@ -555,11 +549,7 @@ namespace KNmSoltrBD
             catch (TimeoutException te)
             {
                 InicializaServer();
-                TmpIn3 = (Object[])pDataIN;
-                int resp3 = com.EjecutarSQL(TmpIn3, out pDataOUT4, out pStError);
-                pDataOUT = pDataOUT4;
-
-                return resp3;
+                throw new COMException(te.GetType().FullName + Message);
             }
             catch (Exception ex)
             {

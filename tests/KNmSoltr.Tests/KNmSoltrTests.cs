@@ -41,6 +41,9 @@ namespace KNmSoltr.Tests
             objKNmSoltr.Set_Appserver("net.tcp://localhost:" + Puerto, "KNmSoltrWCF");
             Assert.Equal(1, objKNmSoltr.ProgramLogin(new object[] { "ana", "" }, out g_DataOut, out g_TxtError));
             Assert.Equal("Usuario o clave vacios", g_TxtError);
+            Host.Close();
+            Host = Servidor.Abrir(Puerto);
+            Assert.NotEqual(0, objKNmSoltr.ProgramLogin(new object[] { "ana", "clave" }, out g_DataOut, out g_TxtError));
         }
         [Fact]
         public void SinLogin_FallaDelServidorLlegaComoCOMException()
