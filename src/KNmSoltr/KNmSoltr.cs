@@ -57,7 +57,7 @@ namespace KNmSoltrBD
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
             int TmpErrorCount;
-            object ObjReturn, ObjReturn2, ObjReturn3;
+            object ObjReturn, ObjReturn2;
             try
             {
                 ObjReturn = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out TmpErrorCount, ref OwnerData);
@@ -520,7 +520,7 @@ namespace KNmSoltrBD
         }
         public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
         {
-            object[] TmpIn, pDataOUT2, TmpIn2, pDataOUT3, TmpIn3, pDataOUT4;
+            object[] TmpIn, pDataOUT2, TmpIn2, pDataOUT3;
 
             try {
 
