@@ -4,11 +4,10 @@ namespace KactusDiscovery
     public class ServiceWrapper<T>
     {
         public T Channel { get; private set; }
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string pStDireccion, string pStServicio)
         {
-            // valueA: direccion del servidor de aplicaciones, valueB: nombre del servicio en el
             NetTcpBinding binding = new NetTcpBinding(SecurityMode.None);
-            Channel = new ChannelFactory<T>(binding, new EndpointAddress(valueA + "/" + valueB)).CreateChannel();
+            Channel = new ChannelFactory<T>(binding, new EndpointAddress(pStDireccion + "/" + pStServicio)).CreateChannel();
         }
     }
 }
